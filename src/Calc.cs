@@ -177,7 +177,11 @@ namespace MyNamespace
 			  // saveTop is turned off while Restore.XIC replays, then put back to the value it had
 			  // before.
 			  Common.saveTop = false;
+			  // Restore.XIC and its Save files were written in homeDir by CalSave.
+			  string presentDir = System.IO.Directory.GetCurrentDirectory();
+			  System.IO.Directory.SetCurrentDirectory(Common.homeDir);
 			  CalReadCode("Restore.XIC");
+			  System.IO.Directory.SetCurrentDirectory(presentDir);
 			  Common.saveTop = wasSave;
 			} else if ( resSav == 2 ){
 			  CalWriteConfig();
@@ -889,8 +893,7 @@ namespace MyNamespace
 				Common.ReportSin("Simple Expression expected: " + d2 + "|", ref st);
 			} else {
 				bool pri;
-				// cp compares the right side against the left. So "a<b" tests cp < 0, which means
-				// b < a as the code stands.
+				// cp is the sign of the left side minus the right, so "a<b" tests cp < 0: a < b.
 				int cp = MultiID.CompSI(Common.nList[nI2], Common.nList[nI]);
 				if ( d2 == "<=" ){
 					pri = cp <= 0;
@@ -1277,6 +1280,8 @@ namespace MyNamespace
 		}
 
 		public static void CalReadConfig(){
+			// Config.XIC is written in homeDir; its ChDir line then sets the directory it saved.
+			System.IO.Directory.SetCurrentDirectory(Common.homeDir);
 			CalReadCode("Config.XIC");
 		}
 
