@@ -1093,7 +1093,8 @@ namespace MyNamespace
 						}  /*ENDIF*/
 					}  /*ENDIF*/
 					if ( name == "") {
-						p9 = st.IndexOf("=");
+						// A learn line's name holds '=' itself, so the last one ends the name.
+						p9 = st.LastIndexOf("=");
 						if ( p9 > 0){
 							name = st.Substring(0, p9).Trim(' ');
 							MultiID.Delete(ref st, 0, p9+1);

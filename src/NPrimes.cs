@@ -90,6 +90,8 @@ namespace MyNamespace
 				Global.PLn("");
 				return false;
 			}
+			// The sieve goes on from the snapshot instead of starting again at 2.
+			first = false;
 			return true;
 		}
 
