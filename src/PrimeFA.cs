@@ -11,7 +11,7 @@ namespace MyNamespace
 	public class PrimeFA
 	{
 		public static bool findUp, complete;
-		public static int tauLim = 2000000;	// largest prime p for which Tau computes tau(p)
+		const int tauLim = 2000000;	// largest prime p for which Tau computes tau(p), about 2.6 s
 		const int spLim = 16384;
 		static int[] sp = SmallP(spLim);
 		static long[] gP;	// products of consecutive small primes, each below 2^62
@@ -364,17 +364,17 @@ namespace MyNamespace
 
 		/// <summary>
 		/// Elliptic curve method, stage 1, on odd composite n: Suyama curves, the bound b1 growing
-		/// 8% a curve. A gcd check every 32 primes, one prime at a time after a gcd of n.
+		/// 15% a curve up to 1e7. A gcd check every 32 primes, one prime at a time after a gcd of n.
 		/// A factor, or 0 on muAbort.
 		/// </summary>
 		static BigInteger Ecm(BigInteger n){
 			double b1 = 1000;
 			BigInteger g;
 			eN = n;
-			for ( int cv = 1; ; cv++, b1 *= 1.08 ){
+			for ( int cv = 1; ; cv++, b1 = Math.Min(b1 * 1.15, 1e7) ){
 				long b = (long)b1;
 				if ( eP[eP.Length - 1] < b ){
-					eP = SmallP((int)Math.Min(2 * b, int.MaxValue - 1));
+					eP = SmallP((int)(2 * b));
 				}
 				if ( Poll("Elliptic curves on", n, ", curve " + cv + ", B1 = " + b) ){
 					return 0;
@@ -466,10 +466,10 @@ namespace MyNamespace
 		public static void PrimeAllD(int p){
 			int w = 0;
 			BigInteger n = Abs(p);
-			MultiID.ADDiag("All divisors (trial division, Brent's Pollard rho):");
+			MultiID.ADDiag("All divisors (trial division, then Brent's Pollard rho up to 80 bits, elliptic curves above):");
 			List<BigInteger> d = new List<BigInteger>();
 			if ( !n.IsZero ){
-				if ( !Factor(n, false) ){
+				if ( !Factor(n, Bits(n) > 80) ){
 					Common.ReportError("AllD", "factorization aborted");
 					return;
 				}
@@ -509,7 +509,7 @@ namespace MyNamespace
 		/// </summary>
 		static bool FacN(int nI, string name, out BigInteger n){
 			n = Abs(nI);
-			MultiID.ADDiag(name + " (trial division, Brent's Pollard rho, then elliptic curves):");
+			MultiID.ADDiag(name + " (trial division, then Brent's Pollard rho up to 80 bits, elliptic curves above):");
 			if ( !n.IsZero && Factor(n, Bits(n) > 80) ){
 				return true;
 			}
@@ -628,12 +628,14 @@ namespace MyNamespace
 			if ( !FacN(nI, "Tau", out n) ){
 				return;
 			}
-			foreach ( KeyValuePair<BigInteger, int> f in fD ){
-				if ( f.Key > tauLim ){
+			foreach ( BigInteger p in fD.Keys ){
+				if ( p > tauLim ){
 					Common.ReportError("Tau", "prime factor above " + tauLim + ", too large for Tau");
 					Calc.ClearN(nI);
 					return;
 				}
+			}
+			foreach ( KeyValuePair<BigInteger, int> f in fD ){
 				BigInteger t0 = 1, t1 = TauP((int)f.Key), tk = t1, p11 = BigInteger.Pow(f.Key, 11), tn;
 				if ( MultiID.muAbort ){
 					Common.ReportError("Tau", "aborted, no result");
@@ -653,7 +655,7 @@ namespace MyNamespace
 		/// <summary>
 		/// tau(p) for a prime p from 756 tau(n) = 65 s11(n) + 691 s5(n) - 252*691 sum(k=1..n-1)
 		/// s5(k) s5(n-k), the sum taken mod primes near 2^32 and joined by the Chinese remainder
-		/// theorem (|tau(p)| <= 2 p^5.5). Sets muAbort's caller check on abort.
+		/// theorem (|tau(p)| <= 2 p^5.5). 0 on muAbort.
 		/// </summary>
 		static BigInteger TauP(int p){
 			BigInteger bP = p, x = 0, mP = 1, lim = 4000 * BigInteger.Pow(bP, 6);
