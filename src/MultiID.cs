@@ -809,8 +809,7 @@ namespace MyNamespace
 		}
 
 		public static void WriteTDLn(string s){
-			Common.DoubleSpace();
-			WriteLn(s);
+			WriteDLn(s);
 		}
 
 		public static void WriteSI(MultiSI x, ref int w){
