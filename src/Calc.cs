@@ -1282,8 +1282,12 @@ namespace MyNamespace
 
 		public static void CalReadConfig(){
 			// Config.XIC is written in homeDir; its ChDir line then sets the directory it saved.
+			// exX is 0 while it replays, so its X line only stores the learn line.
+			int wasX = Common.exX;
+			Common.exX = 0;
 			System.IO.Directory.SetCurrentDirectory(Common.homeDir);
 			CalReadCode("Config.XIC");
+			Common.exX = wasX;
 		}
 
 		/// <summary>
@@ -1351,7 +1355,8 @@ namespace MyNamespace
 				Common.LFind("FMB", out k);
 				if ( k != 0 ){
 					CalWriteN("FMB.XIN", k);
-					MultiID.WriteLn(null, outF, "ReadN(\"FMB.XIN\")");
+					// The line names FMB.XIN in homeDir, as the ChDir line above leaves another directory.
+					MultiID.WriteLn(null, outF, "ReadN(\"" + System.IO.Path.Combine(Common.homeDir, "FMB.XIN") + "\")");
 				}
 				if ( xICIn != 0 ){
 					st = Common.nList[xICIn].Nm.Substring(7);
@@ -2199,7 +2204,8 @@ namespace MyNamespace
 					string today = iDT.Value.ToString();
 					outF.WriteLine(Global.pName + " - Prime Number Table - " + today);
 					outF.WriteLine("First column is prime index the rest are consecutive primes");
-					n2 = 1 + (n - 1) / 5;
+					// NPrime needs blocks of at least 2 primes.
+					n2 = Math.Max(2, 1 + (n - 1) / 5);
 					new NPrimes(n2, 200000);
 					nP  = 0;
 					int j = n2;

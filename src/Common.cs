@@ -47,15 +47,19 @@ namespace MyNamespace
 		/// </summary>
 		public static void RunLine(string line){
 			int w = 0;
-			if ( line.Trim() != "" ){
+			string f = line.Trim();
+			if ( f != "" ){
 				hist.Add(line);
 				ReSizeHist(mComs);
 			}
 			MultiID.muAbort = false;
 			MultiID.muErr = false;
+			MultiID.statReq2 = false;
 			Stopwatch sw = Stopwatch.StartNew();
 			try{
-				if ( saveTop ){
+				// A line led by LX or LT reads LastTop, so it is not overwritten first.
+				f = GetField(ref f);
+				if ( saveTop && f != "LX" && f != "LT" ){
 					LFindAdd("LastTop", out lastTop);
 					Calc.SetToII(iTop, lastTop);
 				}
@@ -346,6 +350,7 @@ namespace MyNamespace
 					}
 				}
 			}
+			MultiID.muErr = false;
 			return true;
 		}
 

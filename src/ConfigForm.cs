@@ -1080,9 +1080,9 @@ namespace MyNamespace
       if(openFileDialogConfig.ShowDialog()==DialogResult.OK)
         {
         this_Directory=openFileDialogConfig.FileName.ToString();
-        // The path is split at the last backslash into a folder and a file name. The folder
-        // becomes the working directory.
-        int n=this_Directory.LastIndexOf("\\");
+        // The path is split at the last directory separator into a folder and a file name. The
+        // folder becomes the working directory.
+        int n=this_Directory.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         Common.selectPath=this_Directory.Substring(0,n);
         Common.selectFile=this_Directory.Substring(n+1);
         System.IO.Directory.SetCurrentDirectory(Common.selectPath);

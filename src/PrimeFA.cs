@@ -555,9 +555,9 @@ namespace MyNamespace
 		}
 
 		public static void IsSq(int nI){
-			BigInteger n = Abs(nI), r;
+			BigInteger n = MultiID.ToBig(Common.nList[nI]), r;
 			MultiID.ADDiag("Perfect square test (Newton's integer square root):");
-			r = IRoot(n, 2);
+			r = IRoot(BigInteger.Abs(n), 2);
 			Put(r * r == n ? 1 : 0, nI);
 		}
 

@@ -47,10 +47,17 @@ namespace MyNamespace.Tests
 			Run("x=5");
 			Run("x=x*3 ; LX");
 			Assert.AreEqual("5", Val("x"));
+			Run("x=x*2");
+			Run("LX");
+			Assert.AreEqual("5", Val("x"));
+			Run("x=7");
+			Run("x=x+1");
+			Run("LT");
+			Assert.AreEqual("7", Val("x"));
 			Run("SaveTop(0)");
 			Run("x=9");
 			Run("x=1 ; LX");
-			Assert.AreEqual("5", Val("x"));
+			Assert.AreEqual("7", Val("x"));
 			Run("AutoDisplay(0)");
 			Not(Run("x=6"), "x =");
 			Has(Run("Time"), "Time: ");
@@ -95,6 +102,15 @@ namespace MyNamespace.Tests
 			Not(s, "c=b+1");
 			Has(s, "Unknown command: |Dog");
 			Has(Run("Run(\"nofile.XIC\")"), "Cannot read file nofile.XIC");
+			File.WriteAllText("bad.XIC", "e=1\nx=(\n");
+			Run("Run(\"bad\") after=2");
+			Assert.AreEqual("2", Val("after"));
+		}
+
+		[Test]
+		public void StatusClickNotCarriedOver(){
+			MultiID.statReq2 = true;
+			Not(Run("x=Fib(20000)"), "FibSI: Done");
 		}
 
 		[Test]
@@ -141,6 +157,18 @@ namespace MyNamespace.Tests
 			Assert.IsFalse(MultiID.muErr);
 			Assert.AreEqual("42", Val("a"));
 			Assert.AreEqual(dir, Directory.GetCurrentDirectory());
+		}
+
+		[Test]
+		public void ModulusRestoredAfterChDir(){
+			Directory.CreateDirectory("sub");
+			Run("m=1000003");
+			Run("%");
+			Run("ChDir(\"sub\")");
+			Run(">");
+			Run("FMB=7");
+			Not(Run("<"), "Cannot read");
+			Assert.AreEqual("1000003", Val("FMB"));
 		}
 
 		[Test]
@@ -254,6 +282,9 @@ namespace MyNamespace.Tests
 			Run("x=2 K ; w=0");
 			Run("X");
 			Assert.AreEqual("2", Val("w"));
+			Run("w=0 ; <");
+			Assert.AreEqual("0", Val("w"));
+			Has(Run("B"), "K = 2");
 		}
 
 		[Test]

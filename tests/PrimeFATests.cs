@@ -91,7 +91,7 @@ namespace MyNamespace.Tests
 			Eq(new string[] { "IsSq(0)", "IsSq(1)", "IsSq(144)", "IsSq(-144)", "IsSq(143)", "IsSq(2)",
 				"IsSq(100000000000000000039^2)", "IsSq(100000000000000000039^2-1)", "IsSq(100000000000000000039^2+1)",
 				"SqFree(0)", "SqFree(1)", "SqFree(30)", "SqFree(-12)", "SqFree(7000042000063)", "SqFree(7000049)" },
-				new string[] { "1", "1", "1", "1", "0", "0", "1", "0", "0", "0", "1", "1", "0", "0", "1" });
+				new string[] { "1", "1", "1", "0", "0", "0", "1", "0", "0", "0", "1", "1", "0", "0", "1" });
 		}
 
 		static int KronRef(int a, int n){
@@ -121,6 +121,16 @@ namespace MyNamespace.Tests
 					Assert.AreEqual(KronRef(a, n).ToString(), Val("x"), "Kron(" + a + "' " + n + ")");
 				}
 			}
+		}
+
+		[Test]
+		public void PrimeTableSmallAndLarger(){
+			string nl = Environment.NewLine, f = System.IO.Path.Combine(dir, "CalcPTab.txt");
+			Run("PTab(5)");
+			StringAssert.Contains(nl + "1 2 3 5 7 11" + nl + "End of file", System.IO.File.ReadAllText(f));
+			Run("PTab(25)");
+			StringAssert.Contains(nl + "1 2 3 5 7 11 13 17 19 23" + nl + "10 29 31 37 41 43 47 53 59 61 67" + nl +
+				"20 71 73 79 83 89 97" + nl + "End of file", System.IO.File.ReadAllText(f));
 		}
 
 		[Test]
