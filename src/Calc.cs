@@ -801,7 +801,7 @@ namespace MyNamespace
 			}
 			MultiSI jSI = new MultiSI(1);
 			MultiID.SetTo1SI(MultiID.baseO, jSI);
-			MultiSI jSI2= new MultiSI(2 + (int)(f * Math.Log10(MultiID.baseI) / MultiID.muDMax));
+			MultiSI jSI2= new MultiSI(2 + (int)(f * Math.Log10(MultiID.baseO) / MultiID.muDMax));
 			MultiID.ClearSI(MultiID.fMB);
 			MultiID.PowMBSI(jSI, Common.nList[zI], jSI2);
 			MultiID.RAdd1SI(-1, jSI2);
@@ -1547,7 +1547,7 @@ namespace MyNamespace
 				if (Common.comI == 0){
 					d1 = "\"";
 				} else{
-					d1 = "\"" + Common.nList[Common.comI].Nm.Substring(5) + "\"";
+					d1 = "\"" + Common.nList[Common.comI].Nm.Substring(6) + "\"";
 				} /*endif*/
 				if ( name == "CHDIR"){
 					Common.ChangeDir(ref d1);
